@@ -36,13 +36,13 @@ namespace GARTADOR.CameraControl
 
         protected virtual void Update()
         {
-            float y = Mathf.SmoothDamp(_camera.transform.position.y, TrackWhat.position.y, ref _velocityY, DampingY);
-            float x = Mathf.SmoothDamp(_camera.transform.position.x, TrackWhat.position.x, ref _velocityX, DampingX);
+            float y = Mathf.SmoothDamp(_camera.transform.position.y, TrackWhat.position.y + Offet.y, ref _velocityY, DampingY);
+            float x = Mathf.SmoothDamp(_camera.transform.position.x, TrackWhat.position.x + Offet.x, ref _velocityX, DampingX);
 
-            _camera.transform.position = new Vector3(x, y, _camera.transform.position.z) + Offet;
+            _camera.transform.position = new Vector3(x, y, _camera.transform.position.z);
             // The target size grows only with upward speed. A velocity of 10 with factor 0.1
             // targets 6, while falling or standing targets 5.
-            float newZoom = Mathf.SmoothDamp(5.0f, Mathf.Max(5.0f, 5.0f + ZoomOutFactor * _velocityY), ref _zoom, 5.0f);
+            float newZoom = Mathf.SmoothDamp(_camera.orthographicSize, Mathf.Max(5.0f, 5.0f + ZoomOutFactor * _velocityY), ref _zoom, 5.0f);
             _camera.orthographicSize = newZoom;
             
         }
