@@ -31,11 +31,9 @@ namespace UnityEngine
         {
             get
             {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    if (t.GetComponent<Rigidbody>() != null) { return t.GetComponent<Rigidbody>(); }
-                }
-                return null;
+                Transform t = transform;
+                while (t != null && t.GetComponent<Rigidbody>() == null) { t = t.parent; }
+                return t != null ? t.GetComponent<Rigidbody>() : null;
             }
         }
 

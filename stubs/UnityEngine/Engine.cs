@@ -55,7 +55,7 @@ namespace UnityEngine
 
         internal static void Awake(GameObject g)
         {
-            if (!g.activeInHierarchy || !objects.Contains(g)) { return; }
+            if (!g.activeInHierarchy) { return; }
             foreach (MonoBehaviour s in g.components.OfType<MonoBehaviour>().Where(s => !s.awoken).ToList())
             {
                 s.awoken = true;
@@ -113,14 +113,14 @@ namespace UnityEngine
         {
             foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>()) { body.transform.position += body.velocity * FixedTime; }
             Collider[] colliders = Object.FindObjectsOfType<Collider>();
+            Rigidbody[] bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Length; i++)
             {
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    Rigidbody bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
-                    if ((a.isTrigger || b.isTrigger) && (bodyA || bodyB) && bodyA != bodyB && a.Overlaps(b)) { now.Add((a, b)); }
+                    if ((a.isTrigger || b.isTrigger) && (bodies[i] || bodies[j]) && bodies[i] != bodies[j] && a.Overlaps(b)) { now.Add((a, b)); }
                 }
             }
             foreach (var (a, b) in now.Except(touching).ToList()) { Message("OnTriggerEnter", a, b); }
