@@ -10,19 +10,19 @@ namespace GARTADOR.Environment
         {
             // Only colliders whose own GameObject has a PlayerController count; everything else is
             // ignored.
-            PlayerController g = c.GetComponent<PlayerController>();
-            if (g != null)
+            PlayerController player = c.GetComponent<PlayerController>();
+            if (player != null)
             {
-                PlayerEnters(g);
+                PlayerEnters(player);
             }
         }
 
         protected void OnTriggerExit(Collider c)
         {
-            PlayerController g = c.GetComponent<PlayerController>();
-            if (g != null)
+            PlayerController player = c.GetComponent<PlayerController>();
+            if (player != null)
             {
-                PlayerExits(g);
+                PlayerExits(player);
             }
         }
 

@@ -40,11 +40,11 @@ namespace GARTADOR.Management
                 int retVal = -1;
                 for (int i = 0; i < c; i++)
                 {
-                    float t = players[i].transform.position.y;
-                    if (t < lowestValue)
+                    float y = players[i].transform.position.y;
+                    if (y < lowestValue)
                     {
                         retVal = i;
-                        lowestValue = t;
+                        lowestValue = y;
                     }
                 }
 
