@@ -106,7 +106,7 @@ namespace GARTADOR.Player
                 if (rigidBody.velocity.y >= 1)
                 {
                     int rand = Random.Range(0, squishes.Count);
-                    var squish = squishes.ToArray()[rand];
+                    var squish = squishes[rand];
 
                     if (!squish.isPlaying)
                     {
@@ -137,7 +137,7 @@ namespace GARTADOR.Player
             if (squeels.Count != 0)
             {
                 int rand = Random.Range(0, squeels.Count);
-                var squeel = squeels.ToArray()[rand];
+                var squeel = squeels[rand];
                 squeel.Play();
             }
         }
