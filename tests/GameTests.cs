@@ -51,7 +51,7 @@ namespace GARTADOR.Tests
         private void Stroke() { Play((left = !left) ? "a" : "d"); }
 
         [Fact]
-        public void Job01_MenuPulsesStartsTheGameTwoSecondsAfterSpaceAndQuitsOnEscape()
+        public void MenuPulsesStartsTheGameTwoSecondsAfterSpaceAndQuitsOnEscape()
         {
             Game.Start();
             Text start = All<Text>()[0];
@@ -69,7 +69,7 @@ namespace GARTADOR.Tests
         }
 
         [Fact]
-        public void Job02_CountdownFadesThenFreesTheCats()
+        public void CountdownFadesThenFreesTheCats()
         {
             Race(countdown: false);
             CanvasGroup countdown = All<CanvasGroup>()[0];
@@ -83,7 +83,7 @@ namespace GARTADOR.Tests
         }
 
         [Fact]
-        public void Job03_StrokesClimbAndTheControllerReports()
+        public void StrokesClimbAndTheControllerReports()
         {
             Race();
             Play("adad");
@@ -96,7 +96,7 @@ namespace GARTADOR.Tests
         }
 
         [Fact]
-        public void Job04_MastGrowsATileForEachTileFirstReached()
+        public void MastGrowsATileForEachTileFirstReached()
         {
             Race();
             Assert.Equal(6, All<MastTile>().Length);
@@ -109,7 +109,7 @@ namespace GARTADOR.Tests
         }
 
         [Fact]
-        public void Job05_SlipTrapSendsTheCatDownShakesAndSqueals()
+        public void SlipTrapSendsTheCatDownShakesAndSqueals()
         {
             Race();
             Traps(1, slipProbability: 1);
@@ -123,7 +123,7 @@ namespace GARTADOR.Tests
         }
 
         [Fact]
-        public void Job06_SlowTrapHalvesStrokesAndShakesWhileInside()
+        public void SlowTrapHalvesStrokesAndShakesWhileInside()
         {
             Race();
             Traps(1, slipProbability: 0);
@@ -145,7 +145,7 @@ namespace GARTADOR.Tests
         }
 
         [Fact]
-        public void Job07_CullerRidesWithTheLowestCatAndDestroysWhatItMeets()
+        public void CullerRidesWithTheLowestCatAndDestroysWhatItMeets()
         {
             Race();
             MastTile bottom = All<MastTile>()[0];
@@ -157,7 +157,7 @@ namespace GARTADOR.Tests
         }
 
         [Fact]
-        public void Job08_CameraFollowsZoomsOutWhileClimbingAndRestsAtTheOffset()
+        public void CameraFollowsZoomsOutWhileClimbingAndRestsAtTheOffset()
         {
             Race();
             Camera camera = All<Camera>()[0];
@@ -171,7 +171,7 @@ namespace GARTADOR.Tests
         }
 
         [Fact]
-        public void Job09_SkyBlendsWithItsCatsClimb()
+        public void SkyBlendsWithItsCatsClimb()
         {
             Race();
             for (int i = 0; i < 10; i++) { Stroke(); }
@@ -182,7 +182,7 @@ namespace GARTADOR.Tests
         }
 
         [Fact]
-        public void Job10_WavesBobScrollAndStayAtWorldXZero()
+        public void WavesBobScrollAndStayAtWorldXZero()
         {
             Race();
             Wave wave = All<Wave>()[0];
@@ -195,7 +195,7 @@ namespace GARTADOR.Tests
         }
 
         [Fact]
-        public void Job11_FirstToTheDistanceWinsInItsColourAndAllStop()
+        public void FirstToTheDistanceWinsInItsColourAndAllStop()
         {
             Race();
             for (int i = 0; i < 80 && !GameManager.Instance.IsGameWon; i++) { Stroke(); }
@@ -207,7 +207,7 @@ namespace GARTADOR.Tests
         }
 
         [Fact]
-        public void Job12_PlayAgainReloadsTheGameAndMainMenuLoadsTheMenu()
+        public void PlayAgainReloadsTheGameAndMainMenuLoadsTheMenu()
         {
             Race();
             PlayerController cat = Cat(0);
